@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class KillWallScript : MonoBehaviour
+{
+
+    void OnTriggerEnter(Collider other)
+    {
+        other.gameObject.GetComponent<LemmingScript>().Die();
+    }
+}
