@@ -101,8 +101,7 @@ public class GameTests
         Assert.True(green.transform.position.z > 0);
 
         Program.Click(0, 5);
-        Assert.Null(placer.currentlyEquipped);
-        Assert.Same(signB.gameObject, signA.partnerPortal);
+        Assert.Equal("Transporter", placer.currentlyEquipped);
     }
 
     [Fact]

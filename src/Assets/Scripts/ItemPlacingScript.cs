@@ -21,7 +21,7 @@ public class ItemPlacingScript : MonoBehaviour
                 {
                     if (portalsPlaced.Length >= maxPortals && currentlyEquipped == "Transporter")
                     {
-                        currentlyEquipped = null;
+                        return;
                     }
                     hitInfo.collider.gameObject.GetComponent<SignScript>().changeSign(currentlyEquipped);
                 }
