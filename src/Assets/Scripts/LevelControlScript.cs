@@ -24,8 +24,8 @@ public class LevelControlScript : MonoBehaviour
     void Start()
     {
         Spawners = GameObject.FindGameObjectsWithTag("Spawner");
-        greensGotText.GetComponent<Text>().text = ((int)0).ToString();
-        purpsGotText.GetComponent<Text>().text = ((int)0).ToString();
+        greensGotText.GetComponent<Text>().text = 0.ToString();
+        purpsGotText.GetComponent<Text>().text = 0.ToString();
     }
 
     public void addPoints(string theirTag)
