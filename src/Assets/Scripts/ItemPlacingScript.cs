@@ -10,8 +10,6 @@ public class ItemPlacingScript : MonoBehaviour
     {
         if(Input.GetMouseButtonDown(0))
         {
-            portalsPlaced = new GameObject[0];
-
             portalsPlaced = GameObject.FindGameObjectsWithTag("Portals");
 
             RaycastHit hitInfo;
