@@ -102,6 +102,7 @@ public class GameTests
 
         Program.Click(0, 5);
         Assert.Equal("Transporter", placer.currentlyEquipped);
+        Assert.Same(signB.gameObject, signA.partnerPortal);
     }
 
     [Fact]
